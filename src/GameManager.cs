@@ -97,6 +97,10 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void GameEnd() {
+		// tapToRestart shows once the round has ended, so a ball that touches the wheel again does nothing.
+		if (tapToRestart.activeSelf) {
+			return;
+		}
 		Cannon.inst.SendMessage("CannonGameEnd");
 		if (Advertisement.IsReady()) {
 			Advertisement.Show();
@@ -154,7 +158,7 @@ public class GameManager : MonoBehaviour {
 			saveFirePower ();
 			bulletPowerText.text = bulletPower.ToString ();
 			float Temp = Mathf.Round (bulletPower * 100000.0f) / 100.0f;
-			bulletPowerText.text = Temp.ToString ("F0") + " %";
+			bulletPowerText.text = Temp.ToString () + "  %";
 			setBuyPowerUp ();
 			diamondscoreText.text = diamondScore.ToString ();
 		}

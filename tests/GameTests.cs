@@ -74,7 +74,7 @@ public class GameTests {
 		Open ();
 		gm.IncreaseFirePower ();
 		gm.IncreaseFirePower ();
-		Assert.Equal (new[] { "0", "10", "1.0  BPS", "20", "1 %" }, Texts ());
+		Assert.Equal (new[] { "0", "10", "1.0  BPS", "20", "1.01  %" }, Texts ());
 		Assert.Equal (new[] { 0, 20 }, new[] { PlayerPrefs.GetInt ("coins"), PlayerPrefs.GetInt ("firePowerCoin") });
 		Assert.Equal (.00101f, PlayerPrefs.GetFloat ("firepower"));
 	}
