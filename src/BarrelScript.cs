@@ -11,7 +11,7 @@ public class BarrelScript : MonoBehaviour {
 		timer += Time.deltaTime;
 		if (timer >= GameManager.bulletSpacing) {
 			timer -= GameManager.bulletSpacing;
-			GameObject bulletObj = Instantiate (bullet, transform.position, Quaternion.identity) as GameObject;
+			GameObject bulletObj = Instantiate (bullet, transform.position, Quaternion.identity);
 			bulletObj.GetComponent<Rigidbody2D> ().velocity = new Vector2 (0, bulletSpeed);
 		}
 	}

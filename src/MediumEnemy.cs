@@ -98,7 +98,7 @@ public class MediumEnemy : MonoBehaviour {
 		// Two halves spawn at x-0.5 and x+0.5 and are pushed left, then right. Each gets
 		// prevNumb/2 using integer division, so 29 gives 14.
 		for (int i = 0; i <= 1; i++) {
-			GameObject enemyLineObj = Instantiate(smallEnemy,new Vector3(transform.position.x + i -.5f, transform.position.y, transform.position.z),Quaternion.identity) as GameObject;
+			GameObject enemyLineObj = Instantiate(smallEnemy,new Vector3(transform.position.x + i -.5f, transform.position.y, transform.position.z),Quaternion.identity);
 			enemyLineObj.GetComponent<SmallEnemy> ().ChangeSmallTextMesh(prevNumb / 2);
 			enemyLineObj.GetComponent<Rigidbody2D> ().AddForce (new Vector2 (50 * temp, 50));		
 			temp = temp * -1;		 

@@ -98,7 +98,7 @@ public class SmallEnemy : MonoBehaviour {
 	}
 
 	void GenrateCoin(){
-		GameObject coinInsatance = Instantiate (coin,new Vector3(transform.position.x, transform.position.y, transform.position.z),Quaternion.identity) as GameObject  ;
+		GameObject coinInsatance = Instantiate (coin,new Vector3(transform.position.x, transform.position.y, transform.position.z),Quaternion.identity);
 		coinInsatance.GetComponent<Rigidbody2D> ().AddForce (new Vector2 (0, .0001f)) ;
 	}
 }
