@@ -215,8 +215,7 @@ public class GameManager : MonoBehaviour {
 
 	}
 	float loadFirePower(){
-		float loadedValue1 = PlayerPrefs.GetFloat ("firepower");
-		return loadedValue1;
+		return PlayerPrefs.GetFloat ("firepower");
 	}
 
 	void saveFirePowerCoin(){
