@@ -1,4 +1,4 @@
-// The start: builds the scene, plays one round through every job and prints what it shows.
+// The start: builds the scene, plays one round and prints what it shows.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -21,26 +21,26 @@ void Bounce (GameObject ball, float x, float y, GameObject with) {
 }
 
 GamePlay.Run (GamePlay.FrameTime);
-Show ("1. The round opens");
+Show ("The round opens");
 foreach (string button in new[] { "SpeedBtn", "PowerBtn", "OfflineEarning" }) {
 	gm.SendMessage (button);
-	Show ("2. " + button);
+	Show (button);
 }
 gm.IncreaseFireSpeed ();
 gm.IncreaseFirePower ();
-Show ("3, 4. Both upgrades with too few coins: nothing changes");
+Show ("Both upgrades with too few coins: nothing changes");
 gm.GameStart ();
-Show ("5. Tap to start");
+Show ("Tap to start");
 GamePlay.Run (3.5f);
 var medium = GamePlay.Live ("Medium ball").First ();
 Console.WriteLine ($"    3.5 s later: {Ball (medium)}");
 foreach (string key in new[] { "right", "left", "left" }) {
 	int bullets = GamePlay.Live ("Bullet").Length;
 	GamePlay.Run (1, key);
-	Console.WriteLine ($"6. {key} arrow held 1 s: cannon at x {scene.cannon.transform.position.x:0.##}, {GamePlay.Live ("Bullet").Length - bullets} bullets fired");
+	Console.WriteLine ($"{key} arrow held 1 s: cannon at x {scene.cannon.transform.position.x:0.##}, {GamePlay.Live ("Bullet").Length - bullets} bullets fired");
 }
 
-Console.WriteLine ("7. Medium ball");
+Console.WriteLine ("Medium ball");
 Bounce (medium, -2.6f, 1, scene.leftWall);
 Bounce (medium, 2.6f, 0, scene.rightWall);
 Bounce (medium, 2.5f, -3, scene.floor);
@@ -50,32 +50,32 @@ medium.GetComponent<MediumEnemy> ().ChangeTextMesh (6);
 GamePlay.Shoot (medium, 6);
 Show ($"   ChangeTextMesh (6), 6 hits: {Ball (medium)}; split into {string.Join ("; ", GamePlay.Live ("Small ball").Select (Ball))}");
 foreach (var small in GamePlay.Live ("Small ball")) {
-	Console.WriteLine ("8. Small ball");
+	Console.WriteLine ("Small ball");
 	Bounce (small, 2.65f, -3, scene.floor);
 	GamePlay.Shoot (small, 3);
 	Show ($"   3 hits: {Ball (small)}; coins dropped: {GamePlay.Live ("Coin").Length}");
 }
 foreach (var coin in GamePlay.Live ("Coin")) {
 	GamePlay.Touch (coin, scene.wheel);
-	Show ($"9. A coin touches the wheel: saved coins {PlayerPrefs.GetInt ("coins")}");
+	Show ($"A coin touches the wheel: saved coins {PlayerPrefs.GetInt ("coins")}");
 }
 Input.Press ("space");
 GamePlay.Run (GamePlay.FrameTime);
-Show ("3. Space key buys fire speed");
+Show ("Space key buys fire speed");
 gm.IncreaseFirePower ();
-Show ("4. Fire power bought");
+Show ("Fire power bought");
 GamePlay.Run (1.5f);
 Console.WriteLine ($"   1.5 s later, balls: {GamePlay.Live ("Medium ball").Length} medium, {GamePlay.Live ("Small ball").Length} small");
 
 medium = GamePlay.Live ("Medium ball").First ();
 GamePlay.Touch (medium, scene.wheel);
-Show ($"10. {Ball (medium)} touches the wheel");
+Show ($"{Ball (medium)} touches the wheel");
 float cannonX = scene.cannon.transform.position.x;
 int objects = Engine.objects.Count;
 GamePlay.Run (10, "right");
 Console.WriteLine ($"   10 s later: cannon moved {scene.cannon.transform.position.x - cannonX}, new objects {Engine.objects.Count - objects}");
 int gamePlay1 = Enumerable.Range (0, 100).Count (i => { gm.RestartBtn (); return SceneManager.loadedScene == "GamePlay1"; });
-Console.WriteLine ($"11. Tap to restart, 100 times: GamePlay1 {gamePlay1}, GamePlay {100 - gamePlay1}; last {SceneManager.loadedScene}");
+Console.WriteLine ($"Tap to restart, 100 times: GamePlay1 {gamePlay1}, GamePlay {100 - gamePlay1}; last {SceneManager.loadedScene}");
 gm = new GamePlay ().manager;
 GamePlay.Run (GamePlay.FrameTime);
 Show ("   The new round opens");
